@@ -40,7 +40,12 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             }
             break;
         case "pick":
-            if (!_Towers.configBuilder.Elements.OfType<ConfigDropdown<string>>().Any(dropdown => dropdown.Pick(argument)))
+            ConfigDropdown<string> picked = _Towers.configBuilder.Elements.OfType<ConfigDropdown<string>>().FirstOrDefault(dropdown => dropdown.Pick(argument));
+            if (picked != null)
+            {
+                Console.WriteLine(picked.Name + ": " + picked.Label);
+            }
+            else
             {
                 Console.WriteLine("No option named '" + argument + "' (see menu)");
             }

@@ -515,17 +515,19 @@ namespace CookieClickerNameSpace
         {
             if (towers.ContainsKey(type))
             {
-                Tower tower = towers[type];
+                // The game's own count and price of that tower
+                ref int count = ref CookieClicker.GetTowerCount(type);
+                ref float price = ref CookieClicker.GetTowerPrice(type);
 
                 for (int i = 0; i < amount; i++)
                 {
-                    if (tower.Count > 0)
+                    if (count > 0)
                     {
-                        tower.Count--;
+                        count--;
                         CookieClicker.Cookies += (long)(0);
-                        tower.Price *= 0.85f;
+                        price *= 0.85f;
 
-                        CookieClicker.Log($"Sold 1 {type}. {type}s: {tower.Count}");
+                        CookieClicker.Log($"Sold 1 {type}. {type}s: {count}");
                         CookieClicker.Log($"Money left: {CookieClicker.Cookies}");
 
                         CookieClicker.CalculateCPS();

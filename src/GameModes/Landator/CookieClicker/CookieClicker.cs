@@ -139,14 +139,19 @@ namespace CookieClickerNameSpace
             SellBank,
             SellTemple
 };
+        [Configgable("Sell Towers", "Tower Type")]
         private static ConfigDropdown<string> SelectedTT = new ConfigDropdown<string>(TowerTypes.ToArray());
         private static TowerType SellTowerTypeControl;
 
         // Buttons
+        [Configgable("Sell Towers", "Sell 1")]
         private static ConfigButton Sell_1 = new ConfigButton(() => { SellTower1(); }, "Sell 1");
+        [Configgable("Sell Towers", "Sell 10")]
         private static ConfigButton Sell_10 = new ConfigButton(() => { SellTower10(); }, "Sell 10");
+        [Configgable("Sell Towers", "Sell 100")]
         private static ConfigButton Sell_100 = new ConfigButton(() => { SellTower100(); }, "Sell 100");
         // Sugar Lump Buttons--------------------------
+        [Configgable("", "Sugar Lumps")]
         public static ConfigButton SLumps = new ConfigButton(() => { CollectSugarLump(); }, "Sugar Lumps");
         // Golden Cookie ---------------------------------
         [Configgable("", "Golden Cookie")]
@@ -205,7 +210,7 @@ namespace CookieClickerNameSpace
                     SugarLumpMature = true;
                     Log("Sugar lump is mature");
                     long old = RemoveTimeToUnix(FallTime, 0, 0, 1, 0, 0);
-                    if (old >= TimeNow)
+                    if (TimeNow >= old)
                     {
                         SugarLumpRipe = true;
                         Log("Sugar lump is ripe");
@@ -477,18 +482,33 @@ namespace CookieClickerNameSpace
             }
             CalculateCPS();
         }
-        private static int GetTowerCount(TowerType towerType)
+        public static ref int GetTowerCount(TowerType towerType)
         {
             switch (towerType)
             {
-                case TowerType.Clicker: return Clickers;
-                case TowerType.Grandma: return Gradmas;
-                case TowerType.Farm: return Farms;
-                case TowerType.Mine: return Mines;
-                case TowerType.Factory: return Factorys;
-                case TowerType.Bank: return Banks;
-                case TowerType.Temple: return Temples;
-                default: return 0;
+                case TowerType.Clicker: return ref Clickers;
+                case TowerType.Grandma: return ref Gradmas;
+                case TowerType.Farm: return ref Farms;
+                case TowerType.Mine: return ref Mines;
+                case TowerType.Factory: return ref Factorys;
+                case TowerType.Bank: return ref Banks;
+                case TowerType.Temple:
+                default: return ref Temples;
+            }
+        }
+        // The price that the Buy button of a tower type shows and charges
+        public static ref float GetTowerPrice(TowerType towerType)
+        {
+            switch (towerType)
+            {
+                case TowerType.Clicker: return ref ClickerPrice;
+                case TowerType.Grandma: return ref GrandmaPrice;
+                case TowerType.Farm: return ref FarmPrice;
+                case TowerType.Mine: return ref MinePrice;
+                case TowerType.Factory: return ref FactoryPrice;
+                case TowerType.Bank: return ref BankPrice;
+                case TowerType.Temple:
+                default: return ref TemplePrice;
             }
         }
         public static void CalculateCPS()
@@ -596,15 +616,16 @@ namespace CookieClickerNameSpace
         {
             gam = new GameManager();
 
-            foreach (Tower tower in GameManager.towers.Values)
+            foreach (TowerType type in GameManager.towers.Keys)
             {
-                float count = tower.Count;
+                Tower tower = GameManager.towers[type];
+                float count = GetTowerCount(type);
                 float basePrice = tower.DefaultPrice;
                 for (int i = 0; i < count; i++)
                 {
                     basePrice *= 1.15f;
                 }
-                tower.Price = basePrice;
+                tower.Price = GetTowerPrice(type) = basePrice;
             }
         }
         private static string SaveFolderPath => Path.Combine(Application.dataPath, "..", "BepInEx/plugins/CookieClicker/Saves");
