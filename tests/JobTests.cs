@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Configgy;
-using CookieClickerNameSpace;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
