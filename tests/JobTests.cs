@@ -33,6 +33,7 @@ namespace CookieClicker.Tests
             long cookies = Game.Cookies;
             Engine.Run(1);
             Assert.Equal(cookies + 1, Game.Cookies);
+            Assert.Equal(new Color(111 / 255f, 78 / 255f, 55 / 255f), ((ConfigButton)Element("Cookies")).GetButtonLabel().color);
         }
 
         [Fact]
@@ -44,6 +45,7 @@ namespace CookieClicker.Tests
 
             Assert.Equal(2, Game.Cookies);
             Assert.Equal("2 Cookies", Label("Cookies"));
+            Assert.Equal(new Color(111 / 255f, 78 / 255f, 55 / 255f), ((ConfigButton)Element("Cookies")).GetButtonLabel().color);
         }
 
         [Fact]
@@ -170,6 +172,7 @@ namespace CookieClicker.Tests
             Game.Clickers = 3;
             Game.SugarLumpsCanGrow = true;
             Game.FallTime = 42;
+            Game.SugarLumps = 2;
             Engine.Run(10);
             JObject saved = JObject.Parse(File.ReadAllText(SaveFile));
             Assert.Equal(3, (int)saved["Clickers"]);
@@ -177,11 +180,13 @@ namespace CookieClicker.Tests
             Game.Cookies = Game.Clickers = 0;
             Game.SugarLumpsCanGrow = false;
             Game.FallTime = 0;
+            Game.SugarLumps = 0;
             Game.LoadPlayerData();
             Assert.Equal((long)saved["Cookies"], Game.Cookies);
             Assert.Equal(3, Game.Clickers);
             Assert.True(Game.SugarLumpsCanGrow);
             Assert.Equal(42, Game.FallTime);
+            Assert.Equal(2, Game.SugarLumps);
         }
 
         [Fact]
@@ -214,6 +219,10 @@ namespace CookieClicker.Tests
             Press("Sugar Lumps");
             Assert.Equal(1, Game.SugarLumps);
             Assert.Contains("Sucsesfully harvested ripe sugar lump", Output.ToString());
+
+            // The next lump only falls a day later
+            Press("Sugar Lumps");
+            Assert.Equal(1, Game.SugarLumps);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Game = CookieClickerNameSpace.CookieClicker;
@@ -43,11 +44,16 @@ namespace CookieClicker.Tests
 
             Game.SugarLumps = 0;
             Game.SugarLumpMature = Game.SugarLumpRipe = false;
-            Game.FallTime = Game.GetUnixTime() + 7200;
-            Press("Sugar Lumps");
-            Assert.False(Game.SugarLumpRipe);
-            string expected = Game.SugarLumps == 1 ? "Sugar lumps 1. Sugar lump harvest successful" : "Sugar lumps 0. Failed harvesting sugar lump";
-            Assert.Equal(expected, Label("Sugar Lumps"));
+            for (int i = 0; i < 20; i++)
+            {
+                Game.FallTime = Game.GetUnixTime() + 7200;
+                Press("Sugar Lumps");
+                Assert.False(Game.SugarLumpRipe);
+            }
+            // Each try logs how it went, and the next lump falls a day later
+            int failed = Regex.Matches(Output.ToString(), "Failed harvesting mature sugar lump").Count;
+            Assert.Equal(20, Game.SugarLumps + failed);
+            Assert.Equal(Game.GetUnixTime() + 86400, Game.FallTime, 2f);
         }
     }
 }

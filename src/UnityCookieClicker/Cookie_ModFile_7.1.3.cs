@@ -44,13 +44,13 @@ namespace CookieClickerNameSpace
             // Check for initial golden cookie effect
             if (!CookieClicker.GoldenCookie7X || CookieClicker.GoldenCookie7XTimer > 0)
             {
-                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(210, 43, 43));
+                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f));
                 CookieClicker.Log("Golden Cookie Click Failed");
             }
 
             if (CookieClicker.GoldenCookie7X)
             {
-                CookieClicker.UpdateButtonLabel(103, String.Format("Golden Cookie effect active, Time Left: {0}", CookieClicker.GoldenCookie7XTimer), new UnityEngine.Color(210, 43, 43));
+                CookieClicker.UpdateButtonLabel(103, String.Format("Golden Cookie effect active, Time Left: {0}", CookieClicker.GoldenCookie7XTimer), new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f));
             }
 
             // Initialize golden cookie rolls and log initial state
@@ -96,7 +96,7 @@ namespace CookieClickerNameSpace
             CookieClicker.totalCookies += (long)cps;
 
             CookieClicker.UpdateButtonLabel(100, String.Format("CPS\n {0}", cps));
-            CookieClicker.UpdateButtonLabel(99, ((double)CookieClicker.Cookies).ToString() + " \n Cookies", new UnityEngine.Color(111, 78, 55));
+            CookieClicker.UpdateButtonLabel(99, ((double)CookieClicker.Cookies).ToString() + " \n Cookies", new UnityEngine.Color(111 / 255f, 78 / 255f, 55 / 255f));
             CookieClicker.CalculateCPS();
             Seconds++;
             GameManager.UpdateUI();
@@ -123,14 +123,14 @@ namespace CookieClickerNameSpace
             if (CookieClicker.GoldenCookie7XTimer > 0 && CookieClicker.GoldenCookie7X)
             {
                 CookieClicker.GoldenCookie7X = true;
-                CookieClicker.UpdateButtonLabel(103, String.Format("Golden Cookie effect active, Time Left: {0}", CookieClicker.GoldenCookie7XTimer), new UnityEngine.Color(210, 43, 43), new UnityEngine.Color(210, 43, 43));
+                CookieClicker.UpdateButtonLabel(103, String.Format("Golden Cookie effect active, Time Left: {0}", CookieClicker.GoldenCookie7XTimer), new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f), new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f));
                 CookieClicker.GoldenCookie7XTimer--;
             }
             else if (CookieClicker.GoldenCookie7XTimer <= 0 && CookieClicker.GoldenCookie7X)
             {
                 CookieClicker.GoldenCookie7X = false;
                 CookieClicker.GoldenCookie7XTimer = -1;
-                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(5, 5, 5));
+                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(5 / 255f, 5 / 255f, 5 / 255f));
             }
 
 
@@ -138,7 +138,7 @@ namespace CookieClickerNameSpace
             if (CookieClicker.goldenCookieSpawned)
             {
                 CookieClicker.goldenCookieTimer--;
-                CookieClicker.UpdateButtonLabel(103, "Golden Cookie!", new UnityEngine.Color(210, 43, 43), new UnityEngine.Color(210, 43, 43));
+                CookieClicker.UpdateButtonLabel(103, "Golden Cookie!", new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f), new UnityEngine.Color(210 / 255f, 43 / 255f, 43 / 255f));
             }
             else if (CookieClicker.GoldenCookie7XTimer <= 0 && !CookieClicker.GoldenCookie7X)
             {
@@ -149,7 +149,7 @@ namespace CookieClickerNameSpace
             {
                 CookieClicker.goldenCookieSpawned = false;
                 CookieClicker.goldenCookieTimer = -1f;
-                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(5, 5, 5));
+                CookieClicker.UpdateButtonLabel(103, "No golden cookie here currently :(", new UnityEngine.Color(5 / 255f, 5 / 255f, 5 / 255f));
 
             }
 

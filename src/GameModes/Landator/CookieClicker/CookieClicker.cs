@@ -224,25 +224,30 @@ namespace CookieClickerNameSpace
                 {
                     SugarLumps++;
                     Log("Sucsesfully harvested mature sugar lump");
-                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), new Color(255, 255, 255));
+                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), new Color(1f, 1f, 1f));
                 }
                 else
                 if(test == false)
                 {
-                    Log("Sucsesfully harvested mature sugar lump");
-                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(255, 0, 0));
+                    Log("Failed harvesting mature sugar lump");
+                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
                 }
                 SugarLumpMature = false;
+                // A new lump starts growing
+                FallTime = AddTimeToUnix(GetUnixTime(), 0, 0, 0, 1, 0);
             }
             else
             if (SugarLumpMature == true && SugarLumpRipe == true)
             {
                 Log("Sucsesfully harvested ripe sugar lump");
                 SugarLumps++;
+                SugarLumpMature = false;
+                SugarLumpRipe = false;
+                FallTime = AddTimeToUnix(GetUnixTime(), 0, 0, 0, 1, 0);
             }
             else
             {
-                UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(255, 0, 0));
+                UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
                 Log("Failed harvesting sugar lump");
             }
         }
@@ -256,19 +261,19 @@ namespace CookieClickerNameSpace
                 goldenCookieTimer = -1;
                 GoldenCookie7X = true;
                 GoldenCookie7XTimer = 90;
-                UpdateButtonLabel(103, "Clicked Golden Cookie!", new Color(255, 215, 0));
+                UpdateButtonLabel(103, "Clicked Golden Cookie!", new Color(1f, 215 / 255f, 0f));
                 MonoSingleton<HudMessageReceiver>.Instance.SendHudMessage("Clicked Golden Cookie!");
             }
             else if(GoldenCookie7X==false || GoldenCookie7XTimer>0)
             {
-                UpdateButtonLabel(103, "No golden cookie here currently :(", new Color(210, 43, 43));
+                UpdateButtonLabel(103, "No golden cookie here currently :(", new Color(210 / 255f, 43 / 255f, 43 / 255f));
                 Log("Golden Cookie Click Failed");
             }
            
                
                 if(GoldenCookie7X==true)
             {
-                UpdateButtonLabel(103, string.Format("Golden Cookie effect active, Time Left: {0}", GoldenCookie7XTimer), new Color(210, 43, 43));
+                UpdateButtonLabel(103, string.Format("Golden Cookie effect active, Time Left: {0}", GoldenCookie7XTimer), new Color(210 / 255f, 43 / 255f, 43 / 255f));
 
             }
         
@@ -279,7 +284,7 @@ namespace CookieClickerNameSpace
         {
             Cookies++;
             totalCookies++;
-            UpdateButtonLabel(99, ((double)Cookies).ToString()+" \n Cookies", new Color(111, 78, 55));
+            UpdateButtonLabel(99, ((double)Cookies).ToString()+" \n Cookies", new Color(111 / 255f, 78 / 255f, 55 / 255f));
         }
         private static void BuyClicker()
         {
@@ -636,7 +641,7 @@ namespace CookieClickerNameSpace
 {
     "Cookies", "Clickers", "Gradmas", "Farms", "Mines", "Factorys", "Banks", "Temples",
     "cps", "goldenCookieSpawned", "GoldenCookie7X", "goldenCookieTimer", "nextSpawnTime",
-    "GameStarted", "StartTime", "totalCookies", "SugarLumpsCanGrow", "FallTime", "GoldenCookie7XTimer"
+    "GameStarted", "StartTime", "totalCookies", "SugarLumpsCanGrow", "FallTime", "GoldenCookie7XTimer", "SugarLumps"
 };
 
         // List of fields that should not be saved
@@ -865,11 +870,11 @@ namespace CookieClickerNameSpace
         {
             if(goldenCookieSpawned == true)
             {
-                UpdateButtonLabel(103, "Golden Cookie!", new Color(255, 215, 0));
+                UpdateButtonLabel(103, "Golden Cookie!", new Color(1f, 215 / 255f, 0f));
             }
             if(goldenCookieSpawned==false && GoldenCookie7XTimer>0 && GoldenCookie7X==false)
             {
-                UpdateButtonLabel(103, "No golden cookie here currently :(", new Color(5, 5, 5));
+                UpdateButtonLabel(103, "No golden cookie here currently :(", new Color(5 / 255f, 5 / 255f, 5 / 255f));
             }
 
             
@@ -882,7 +887,7 @@ namespace CookieClickerNameSpace
                     Log("Spawning golden cookie!");
                     goldenCookieSpawned = true;
                     nextSpawnTime = Time.time + UnityEngine.Random.Range(minSpawnTime, maxSpawnTime);
-                    UpdateButtonLabel(103, "Golden Cookie!", new Color(255, 215, 0));
+                    UpdateButtonLabel(103, "Golden Cookie!", new Color(1f, 215 / 255f, 0f));
                     // Set the effect timer, 14 seconds
                     goldenCookieTimer = 14f;
                 }
