@@ -170,7 +170,7 @@ namespace CookieClickerNameSpace
     { SellTemple, TowerType.Temple },
 };
         //End of Variables
-        private static GameManager gam;
+        private static GameManager gameManager;
 
         // News Text
         private static void StartNewsMessage()
@@ -203,14 +203,14 @@ namespace CookieClickerNameSpace
         {
             if (SugarLumpsCanGrow == true)
             {
-                long Population = RemoveTimeToUnix(FallTime, 0, 0, 4, 0, 0);
+                long MatureTime = RemoveTimeToUnix(FallTime, 0, 0, 4, 0, 0);
                 long TimeNow = GetUnixTime();
-                if (TimeNow >= Population)
+                if (TimeNow >= MatureTime)
                 {
                     SugarLumpMature = true;
                     Log("Sugar lump is mature");
-                    long old = RemoveTimeToUnix(FallTime, 0, 0, 1, 0, 0);
-                    if (TimeNow >= old)
+                    long RipeTime = RemoveTimeToUnix(FallTime, 0, 0, 1, 0, 0);
+                    if (TimeNow >= RipeTime)
                     {
                         SugarLumpRipe = true;
                         Log("Sugar lump is ripe");
@@ -219,15 +219,15 @@ namespace CookieClickerNameSpace
             }
             if (SugarLumpMature == true && SugarLumpRipe == false)
             {
-                bool test = FiftyFifty();
-                if (test == true)
+                bool harvested = FiftyFifty();
+                if (harvested == true)
                 {
                     SugarLumps++;
                     Log("Sucsesfully harvested mature sugar lump");
                     UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), new Color(1f, 1f, 1f));
                 }
                 else
-                if(test == false)
+                if(harvested == false)
                 {
                     Log("Failed harvesting mature sugar lump");
                     UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
@@ -619,7 +619,7 @@ namespace CookieClickerNameSpace
         }
         public static void CalculatePrices()
         {
-            gam = new GameManager();
+            gameManager = new GameManager();
 
             foreach (TowerType type in GameManager.towers.Keys)
             {
