@@ -140,7 +140,7 @@ namespace CookieClickerNameSpace
             SellTemple
 };
         [Configgable("Sell Towers", "Tower Type")]
-        private static ConfigDropdown<string> SelectedTT = new ConfigDropdown<string>(TowerTypes.ToArray());
+        private static ConfigDropdown<string> SelectedTT = new ConfigDropdown<string>(TowerTypes);
         private static TowerType SellTowerTypeControl;
 
         // Buttons
@@ -227,7 +227,6 @@ namespace CookieClickerNameSpace
                     UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), new Color(1f, 1f, 1f));
                 }
                 else
-                if(harvested == false)
                 {
                     Log("Failed harvesting mature sugar lump");
                     UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
@@ -297,7 +296,6 @@ namespace CookieClickerNameSpace
                 Log("Buyed Clicker. Clicker: " + Clickers.ToString());
                 Log("Money left: " + Cookies.ToString());
                 cps += Clicker_CPS;
-                string CPS = Convert.ToString(ClickerPrice);
                 UpdateButtonLabel(100, "CPS\n" + cps.ToString());
                 UpdateButtonLabel(3, string.Format("Buy Clicker, Amount Owned {0} \n", Clickers) + Convert.ToString(ClickerPrice));
                 UpdateButtonLabel(99, "Cookies: " + ((int)Cookies).ToString());
@@ -519,7 +517,7 @@ namespace CookieClickerNameSpace
         public static void CalculateCPS()
         {
             float tempCCPS = 0;
-            tempCCPS += (Clickers + 0) * Clicker_CPS;
+            tempCCPS += Clickers * Clicker_CPS;
             tempCCPS += Gradmas * Gradmas_CPS;
             tempCCPS += Farms * Farm_CPS;
             tempCCPS += Mines * Mine_CPS;
@@ -763,8 +761,7 @@ namespace CookieClickerNameSpace
             // Input Example:
             // AddTimeToUnix(time, mins: 0, hours: 10); 
             // This will adjust the time inside the UNIX by adding 10 hours (36000 seconds)
-            long newUnixTime = 0;
-            newUnixTime = UNIX;
+            long newUnixTime = UNIX;
             newUnixTime += seconds;
             newUnixTime += (mins * 60);
             newUnixTime += (hours * 3600);
@@ -779,8 +776,7 @@ namespace CookieClickerNameSpace
             // Input Example: 
             // RemoveTimeToUnix(time, mins: 0, hours: 10);
             // This will adjust the time inside the UNIX by removing 10 hours (36000 seconds)
-            long newUnixTime = 0;
-            newUnixTime = UNIX;
+            long newUnixTime = UNIX;
             newUnixTime -= seconds;
             newUnixTime -= (mins * 60);
             newUnixTime -= (hours * 3600);

@@ -104,8 +104,7 @@ namespace CookieClickerNameSpace
             if (CookieClicker.totalCookies > 1000000000 && !CookieClicker.SugarLumpsCanGrow)
             {
                 CookieClicker.SugarLumpsCanGrow = true;
-                long unix = CookieClicker.GetUnixTime();
-                CookieClicker.FallTime = CookieClicker.AddTimeToUnix(unix, 0, 0, 0, 1, 0);
+                CookieClicker.FallTime = CookieClicker.AddTimeToUnix(CookieClicker.GetUnixTime(), 0, 0, 0, 1, 0);
                 CookieClicker.Log(String.Format("Fall time: {0}", CookieClicker.FallTime));
 
             }
@@ -114,8 +113,7 @@ namespace CookieClickerNameSpace
             if (!CookieClicker.GameStarted)
             {
                 CookieClicker.GameStarted = true;
-                DateTime oDate = System.DateTime.UtcNow;
-                CookieClicker.StartTime = new DateTimeOffset(oDate).ToUnixTimeSeconds();
+                CookieClicker.StartTime = CookieClicker.GetUnixTime();
             }
 
 
