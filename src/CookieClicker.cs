@@ -224,12 +224,12 @@ namespace CookieClickerNameSpace
                 {
                     SugarLumps++;
                     Log("Sucsesfully harvested mature sugar lump");
-                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), new Color(1f, 1f, 1f));
+                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Sugar lump harvest successful", SugarLumps), Color.white);
                 }
                 else
                 {
                     Log("Failed harvesting mature sugar lump");
-                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
+                    UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), Color.red);
                 }
                 SugarLumpMature = false;
                 // A new lump starts growing
@@ -246,7 +246,7 @@ namespace CookieClickerNameSpace
             }
             else
             {
-                UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), new Color(1f, 0f, 0f));
+                UpdateButtonLabel(105, string.Format("Sugar lumps {0}. Failed harvesting sugar lump", SugarLumps), Color.red);
                 Log("Failed harvesting sugar lump");
             }
         }

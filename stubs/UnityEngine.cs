@@ -169,6 +169,7 @@ namespace UnityEngine
 
         public static Color black => new Color(0f, 0f, 0f);
         public static Color white => new Color(1f, 1f, 1f);
+        public static Color red => new Color(1f, 0f, 0f);
 
         public static bool operator ==(Color left, Color right)
         {
